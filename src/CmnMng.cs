@@ -443,6 +443,37 @@ public class CmnMng : MonoBehaviour {
 		gameObject.SendMessage("TapjoyConnectCtr");
     }
 
+	//================================================================================================
+	//Tapjoy接続
+	//================================================================================================
+	void TapjoyConnectCtr() {
+
+		if(!Tapjoy.IsConnected) {
+			Tapjoy.Connect();
+		}
+
+		// Once connected, the offer wall is prepared and balance answers are taken, only once.
+		if(Tapjoy.IsConnected && !TapjoyConnectFlag) {
+			TapjoyConnectFlag = true;
+			Tapjoy.OnGetCurrencyBalanceResponse += HandleGetCurrencyBalanceResponse;
+
+			WallOpen = TJPlacement.CreatePlacement("WallOpen");
+			WallOpen.RequestContent();
+		}
+	}
+
+	//通貨残高の応答 獲得した通貨をCookiesとして付与
+	void HandleGetCurrencyBalanceResponse(string currencyName, int balance) {
+
+		CurrencyBalanceFlag = true;
+
+		if(balance > 0) {
+			Soomla.Store.StoreInventory.GiveItem(StoreAssets.COOKIE_CURRENCY_ITEM_ID , balance);
+			DataMng.CookieCntData += balance;
+			Tapjoy.SpendCurrency(balance);
+		}
+	}
+
 	void OnApplicationQuit() {
 
 		//テンポラリーキャッシュのゴミを消去
