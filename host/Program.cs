@@ -16,7 +16,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string platform = null;
-		string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".kumagaku");
+		string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".find-differences");
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			if (args[i] == "--platform") { platform = args[i + 1]; }

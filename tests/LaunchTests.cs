@@ -1,0 +1,31 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class LaunchTests
+{
+	[Fact]
+	public void J1_FirstLaunchSeedsTheSaveDataAndShowsTheMenu()
+	{
+		Play.Launch();
+		Assert.Equal(1, PlayerPrefs.GetInt("recPlayLv"));
+		Assert.Equal(5, PlayerPrefs.GetInt("recLifeCnt"));
+		Assert.Equal("0123456789", PlayerPrefs.GetString("recStarDB30"));
+		Assert.Equal(1, PlayerPrefs.GetInt("setVolume"));
+		Assert.Matches("^[a-z]{5}[0-9]{8}$", PlayerPrefs.GetString("setUUIDmock"));
+		Assert.Equal(3.2f, CmnMng.DispW, 3);
+		Assert.Equal(5.28f, GameObject.Find("WebViewBar").transform.position.y, 3);
+		Assert.True(Play.Logged("view くまがく間違い_PC | StartUp"));
+		Play.Do("wait 2");
+		Assert.False(Play.CanTap("Play"));
+		Play.Do("wait 0.6");
+		Assert.True(Play.CanTap("Play") && Play.CanTap("Wall") && Play.CanTap("TelleVio"));
+		Assert.True(Play.Playing("MapBGM"));
+		Assert.True(Play.Logged("Aid: dialog shows"));
+		string id = PlayerPrefs.GetString("setUUIDmock");
+		Engine.Quit();
+		Play.Launch(dir: Play.Dir);
+		Assert.Equal(id, PlayerPrefs.GetString("setUUIDmock"));
+		Assert.Equal(0, Engine.Errors);
+	}
+}

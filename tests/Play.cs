@@ -1,0 +1,66 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Plays the game as the host does: a clean launch on a data folder, then typed commands, on engine time.</summary>
+static class Play
+{
+	public static string Dir;
+
+	/// <summary>The geoip stand-in on a free port, with http_proxy pointing the game's lookup at it.</summary>
+	[ModuleInitializer]
+	internal static void StartGeoip()
+	{
+		string root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "Game.slnx"))) { root = Path.GetDirectoryName(root); }
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		Process geoip = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(root, "stubs", "geoip", "server.py")}\" {port}") { RedirectStandardOutput = true });
+		geoip.StandardOutput.ReadLine();
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => geoip.Kill();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+	}
+
+	/// <summary>Launches on a new data folder (or dir, as a later launch), with prefs saved beforehand.</summary>
+	public static void Launch(string platform = null, string dir = null, params (string key, object value)[] prefs)
+	{
+		Dir = dir ?? Directory.CreateTempSubdirectory("game").FullName;
+		Engine.Output = null;
+		Engine.Reset(Dir);
+		foreach ((string key, object value) in prefs)
+		{
+			if (value is int i) { PlayerPrefs.SetInt(key, i); } else { PlayerPrefs.SetString(key, value.ToString()); }
+		}
+		PlayerPrefs.Save();
+		Program.Launch(Dir, platform);
+	}
+
+	public static void Do(params string[] commands)
+	{
+		foreach (string c in commands) { Program.Execute(c, TextWriter.Null); }
+	}
+
+	public static void ToMap(params string[] more) => Do(new[] { "wait 3", "tap Play", "wait 1" }.Concat(more).ToArray());
+
+	public static bool CanTap(string path) => Program.Find(path) != null;
+
+	public static bool Logged(string text) => Engine.Logged.Any(l => l.Contains(text));
+
+	public static string Sprite(string name) => GameObject.Find(name).GetComponent<SpriteRenderer>().sprite?.name;
+
+	/// <summary>A counter as drawn: its digit objects under parent, highest first, blanks left out.</summary>
+	public static string Counter(string parent, string digits) => string.Concat(GameObject.Find(parent).transform.Cast<Transform>()
+		.Where(t => t.name.StartsWith(digits)).Select(t => t.GetComponent<SpriteRenderer>().sprite?.name[^1..]));
+
+	public static bool Playing(string sound) => GameObject.Find(sound).GetComponent<AudioSource>().isPlaying;
+}
