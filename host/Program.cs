@@ -1,6 +1,6 @@
 // The host: plays Unity's part. Builds the scene and prefabs, loads the scene, runs frames in real time
 // (about 30 a second) and takes typed commands, one a line, from standard input:
-//   tap NAME | tap PARENT/NAME, drag DX, wait SECONDS, look, prefs, quit
+//   tap NAME | tap PARENT/NAME, drag DX [NAME], wait SECONDS, look, prefs, quit
 // Options: --platform NAME (a RuntimePlatform member), --data DIR (where PlayerPrefs and files live).
 using System;
 using System.Collections.Concurrent;
@@ -64,7 +64,9 @@ public static class Program
 				else { Engine.Tap(target); }
 				break;
 			case "drag":
-				Engine.Drag(new Vector3(0, -1, 0), float.Parse(arg, CultureInfo.InvariantCulture));
+				string[] drag = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				GameObject from = drag.Length > 1 ? Find(drag[1]) : null;
+				Engine.Drag(from ? from.transform.position : new Vector3(0, -3, 0), float.Parse(drag[0], CultureInfo.InvariantCulture));
 				break;
 			case "wait":
 				Engine.Run(double.Parse(arg, CultureInfo.InvariantCulture));
@@ -80,7 +82,7 @@ public static class Program
 			case null:
 				break;
 			default:
-				output.WriteLine("commands: tap NAME, drag DX, wait SECONDS, look, prefs, quit");
+				output.WriteLine("commands: tap NAME, drag DX [NAME], wait SECONDS, look, prefs, quit");
 				break;
 		}
 		return true;
@@ -103,7 +105,8 @@ public static class Program
 		SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 		Collider2D col = go.GetComponent<Collider2D>();
 		AudioSource audio = go.GetComponent<AudioSource>();
-		output.WriteLine(new string(' ', depth * 2) + go.name +
+		Vector3 p = go.transform.position;
+		output.WriteLine(new string(' ', depth * 2) + go.name + FormattableString.Invariant($" ({p.x:0.##}, {p.y:0.##})") +
 			(sr != null && sr.enabled && sr.sprite != null ? " [" + sr.sprite.name + "]" : "") +
 			(col != null && !col.enabled ? " (no tap)" : "") +
 			(audio != null && audio.isPlaying ? " (playing)" : ""));

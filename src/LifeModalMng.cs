@@ -25,6 +25,11 @@ public class LifeModalMng : MonoBehaviour
 		LifeDispFlag = true;
 		LifeClcFlag = true;
 
+		// With fewer than 30 cookies the cookie button's collider is turned off, so it can't be tapped.
+		if (DataMng.CookieCntData < Required) {
+			CookieBtn.collider2D.enabled = false;
+		}
+
 		// On iOS the video button is never offered and the cookie button is centred. On other
 		// platforms a video ad is requested only when CmnMng.VideoAdSuccess is set.
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {
@@ -68,8 +73,8 @@ public class LifeModalMng : MonoBehaviour
 	}
 
 	/// <summary>
-	/// No balance check is made here, so the caller must make sure the button is only reachable
-	/// with at least 30 cookies.
+	/// No balance check is made here: Awake keeps the button from being tapped with fewer than 30
+	/// cookies.
 	/// </summary>
 	IEnumerator CookieBtnCtr () {
 		

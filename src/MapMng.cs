@@ -241,14 +241,15 @@ public class MapMng : MonoBehaviour
 			// Time left is recLastPlay plus RecoveryTime minutes minus now. recLastPlay must hold
 			// a parseable date.
 			System.TimeSpan tp = System.DateTime.Parse (PlayerPrefs.GetString ("recLastPlay")).AddMinutes(DataMng.RecoveryTime) - System.DateTime.Now;
+
+			// The loop ends once under a second is left, also when the deadline passed before the
+			// map opened, so the time left drawn is never negative.
+			if (tp.TotalSeconds < 1) {
+				break;
+			}
 			DispTimeNumber (tp.Minutes, 2, MinDig, null, MapStateNum);
 			DispTimeNumber (tp.Seconds, 2, SecDig, null, MapStateNum);
 
-			// Only minutes and seconds are compared. If the deadline has passed, both values are
-			// negative, the check never matches, and the loop does not end.
-			if (tp.Minutes == 0 && tp.Seconds == 0) {
-				break;
-			}
 			yield return new WaitForSeconds (1.0f);
 		}
 		StartCoroutine ("TimeRecoverCtr");

@@ -29,3 +29,18 @@ public class LaunchTests
 		Assert.Equal(0, Engine.Errors);
 	}
 }
+
+public class LivesTests
+{
+	[Fact]
+	public void J2_LivesRecoverOnLaunchForWholePeriodsOnly()
+	{
+		Play.Launch(prefs: new[] { Saved.Lives(2), Saved.LastPlay(75) });
+		Assert.Equal(4, DataMng.LifeCntData);
+		Assert.InRange((DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("recLastPlay"))).TotalMinutes, 14, 16);
+
+		Play.Launch(prefs: new[] { Saved.Lives(4), Saved.LastPlay(120) });
+		Assert.Equal(5, PlayerPrefs.GetInt("recLifeCnt"));
+		Assert.InRange((DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("recLastPlay"))).TotalMinutes, 0, 1);
+	}
+}

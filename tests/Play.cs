@@ -64,3 +64,11 @@ static class Play
 
 	public static bool Playing(string sound) => GameObject.Find(sound).GetComponent<AudioSource>().isPlaying;
 }
+
+static class Saved
+{
+	/// <summary>A store balance of n cookies, the starter cookies given long ago.</summary>
+	public static (string, object)[] Cookies(int n) => new (string, object)[] { ("soomla.balance.currency_cookie", n), ("boolInitialCookies", 1) };
+	public static (string, object) Lives(int n) => ("recLifeCnt", n);
+	public static (string, object) LastPlay(double minutesAgo) => ("recLastPlay", System.DateTime.Now.AddMinutes(-minutesAgo).ToString());
+}
