@@ -79,6 +79,8 @@ public class LifeModalMng : MonoBehaviour
 	IEnumerator CookieBtnCtr () {
 		
 		LifeClcFlag = true;
+		// The modal goes away here too, so MapMng must no longer look for it at the maximum.
+		LifeDispFlag = false;
 
 		DataMng.CookieCntData -= Required;
 		StoreInventory.TakeItem ("currency_cookie", Required);

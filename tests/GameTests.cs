@@ -41,7 +41,7 @@ public class GameTests
 		Assert.Null(GameObject.Find(Game));
 		Assert.NotNull(GameObject.Find("Result(Clone)"));
 		Assert.False(Play.Playing("GameBGM"));
-		Assert.Equal(0, Engine.Errors);
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -61,7 +61,7 @@ public class GameTests
 		Assert.Null(GameObject.Find("ItemModal(Clone)"));
 		Assert.False(CircleShows(2));
 		Assert.Equal(70, DataMng.CookieCntData);
-		Assert.Equal(0, Engine.Errors);
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -109,7 +109,7 @@ public class GameTests
 		ToGame(30);
 		FindAll();
 		Assert.Equal(30, PlayerPrefs.GetInt("recPlayLv"));
-		Assert.Equal(0, Engine.Errors);
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -131,7 +131,7 @@ public class GameTests
 			Play.Do("tap NextBtn", "wait 2");
 		}
 		Assert.Equal(2, Engine.Logged.Count(l => l == "ADGUnitySDK_IS.showInterADG"));
-		Assert.Equal(0, Engine.Errors);
+		Play.NoErrors();
 	}
 
 	[Fact]

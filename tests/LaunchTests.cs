@@ -26,7 +26,7 @@ public class LaunchTests
 		Engine.Quit();
 		Play.Launch(dir: Play.Dir);
 		Assert.Equal(id, PlayerPrefs.GetString("setUUIDmock"));
-		Assert.Equal(0, Engine.Errors);
+		Play.NoErrors();
 	}
 }
 
@@ -42,5 +42,35 @@ public class LivesTests
 		Play.Launch(prefs: new[] { Saved.Lives(4), Saved.LastPlay(120) });
 		Assert.Equal(5, PlayerPrefs.GetInt("recLifeCnt"));
 		Assert.InRange((DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("recLastPlay"))).TotalMinutes, 0, 1);
+	}
+}
+
+public class CountryTests
+{
+	[Fact]
+	public void J3_TheCountryComesFromTheGeoipService()
+	{
+		Play.Launch();
+		Play.Until(() => DataMng.Area != null);
+		Assert.Equal("JP", DataMng.Area);
+		Play.ToMap("tap CookieBtn", "wait 1");
+		Assert.True(GameObject.Find("PrivText3").renderer.enabled);
+	}
+
+	[Fact]
+	public void J3_WithTheServiceDownTheLookupKeepsAskingAndTheGameGoesOn()
+	{
+		Play.StopGeoip();
+		try
+		{
+			Play.Launch();
+			Play.Until(() => Engine.time > 3);
+			Assert.Null(DataMng.Area);
+			Assert.True(Play.CanTap("Play"));
+		}
+		finally { Play.RestartGeoip(); }
+		Play.Until(() => DataMng.Area != null);
+		Assert.Equal("JP", DataMng.Area);
+		Play.NoErrors();
 	}
 }

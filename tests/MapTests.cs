@@ -18,7 +18,7 @@ public class MapTests
 		Assert.Single(Engine.Logged, l => l.StartsWith("OpenURL"));
 		Play.Do("wait 0.5");
 		Assert.Null(GameObject.Find("StartScene"));
-		Assert.Equal(0, Engine.Errors);
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -40,7 +40,7 @@ public class MapTests
 		Assert.True(Play.CanTap("LifeBtn"));
 		Assert.Equal("vol_on", Play.Sprite("Volume"));
 		Assert.True(CmnMng.BanaShow);
-		Assert.Equal(0, Engine.Errors);
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -75,7 +75,7 @@ public class MapTests
 		// The deadline goes by while the player is still on the start menu.
 		PlayerPrefs.SetString("recLastPlay", DateTime.Now.AddMinutes(-31).ToString());
 		Play.ToMap("wait 1.5");
-		Assert.Equal(0, Engine.Errors);
+		Play.NoErrors();
 		Assert.Equal("4", Play.Counter(Map, "LifeDig"));
 		Assert.Equal("28", Play.Counter(Map, "MinDig"));
 
@@ -86,7 +86,7 @@ public class MapTests
 		Assert.Equal("time_max", Play.Sprite("TimeColon"));
 		Assert.Null(GameObject.Find("LifeBtn"));
 		Assert.Null(GameObject.Find("LifeModal(Clone)"));
-		Assert.Equal(0, Engine.Errors);
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -108,7 +108,7 @@ public class MapTests
 		Play.Do("wait 1");
 		Assert.NotNull(GameObject.Find("GameScene(Clone)"));
 		Assert.Null(GameObject.Find(Map));
-		Assert.Equal(0, Engine.Errors);
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -145,6 +145,13 @@ public class MapTests
 		Play.Do("tap LifeBtn", "wait 1", "tap LifeBoard/CloseBtn", "wait 1");
 		Assert.Null(GameObject.Find("LifeModal(Clone)"));
 		Assert.Equal(4, PlayerPrefs.GetInt("recLifeCnt"));
+
+		// Lives reach the maximum later: the map no longer looks for the modal that was closed.
+		Play.Do("tap LifeBtn", "wait 1", "tap LifeBoard/CookieBtn", "wait 1");
+		PlayerPrefs.SetString("recLastPlay", DateTime.Now.AddMinutes(-31).ToString());
+		Play.Do("wait 2.5");
+		Assert.Equal("time_max", Play.Sprite("TimeColon"));
+		Play.NoErrors();
 	}
 
 	[Fact]

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -15,26 +16,43 @@ static class Play
 {
 	public static string Dir;
 
+	static readonly (FieldInfo, object)[] firstValues = typeof(CmnMng).Assembly.GetTypes()
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly && !f.DeclaringType.ContainsGenericParameters)
+		.Select(f => (f, f.GetValue(null))).ToArray();
+
+	static Process geoip;
+	static int port;
+
 	/// <summary>The geoip stand-in on a free port, with http_proxy pointing the game's lookup at it.</summary>
 	[ModuleInitializer]
 	internal static void StartGeoip()
 	{
-		string root = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(root, "Game.slnx"))) { root = Path.GetDirectoryName(root); }
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		port = ((IPEndPoint)free.LocalEndpoint).Port;
 		free.Stop();
-		Process geoip = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(root, "stubs", "geoip", "server.py")}\" {port}") { RedirectStandardOutput = true });
-		geoip.StandardOutput.ReadLine();
-		AppDomain.CurrentDomain.ProcessExit += (s, e) => geoip.Kill();
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => StopGeoip();
+		RestartGeoip();
+	}
+
+	public static void StopGeoip() { geoip.Kill(); geoip.WaitForExit(); }
+
+	public static void RestartGeoip()
+	{
+		string root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "Game.slnx"))) { root = Path.GetDirectoryName(root); }
+		geoip = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(root, "stubs", "geoip", "server.py")}\" {port}") { RedirectStandardOutput = true });
+		geoip.StandardOutput.ReadLine();
 	}
 
 	/// <summary>Launches on a new data folder (or dir, as a later launch), with prefs saved beforehand.</summary>
 	public static void Launch(string platform = null, string dir = null, params (string key, object value)[] prefs)
 	{
 		Dir = dir ?? Directory.CreateTempSubdirectory("game").FullName;
+		// A new process: the game's static fields back to their first values.
+		foreach ((FieldInfo field, object value) in firstValues) { field.SetValue(null, value); }
 		Engine.Output = null;
 		Engine.Reset(Dir);
 		foreach ((string key, object value) in prefs)
@@ -50,9 +68,17 @@ static class Play
 		foreach (string c in commands) { Program.Execute(c, TextWriter.Null); }
 	}
 
+	/// <summary>Runs frames, a little wall time apart, until an answer from a server has come.</summary>
+	public static void Until(Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++) { System.Threading.Thread.Sleep(10); Engine.Frame(); }
+	}
+
 	public static void ToMap(params string[] more) => Do(new[] { "wait 3", "tap Play", "wait 1" }.Concat(more).ToArray());
 
 	public static bool CanTap(string path) => Program.Find(path) != null;
+
+	public static void NoErrors() => Assert.False(Engine.Errors > 0, string.Join("\n", Engine.Logged.Where(l => l.StartsWith("Error"))));
 
 	public static bool Logged(string text) => Engine.Logged.Any(l => l.Contains(text));
 

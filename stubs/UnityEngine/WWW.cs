@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.WWW: a real HTTP GET through HttpClient (which follows the usual http_proxy
-// setting), or a file:// read; a coroutine that yields it resumes once it is done.
+// setting), or a file:// read (done at once); a coroutine that yields it resumes once it is done.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -25,7 +25,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				if (url.StartsWith("file://")) { bytes = await File.ReadAllBytesAsync(new Uri(url).LocalPath); }
+				if (url.StartsWith("file://")) { bytes = File.ReadAllBytes(new Uri(url).LocalPath); }
 				else
 				{
 					using HttpResponseMessage r = await client.GetAsync(url);
