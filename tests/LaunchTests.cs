@@ -28,6 +28,16 @@ public class LaunchTests
 		Assert.Equal(id, PlayerPrefs.GetString("setUUIDmock"));
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void J1_OnIPhoneTheWallButtonIsHidden()
+	{
+		Play.Launch("IPhonePlayer");
+		Play.Do("wait 2.6");
+		Assert.False(Play.CanTap("Wall"));
+		Assert.Equal(0f, GameObject.Find("TelleVio").transform.position.x);
+		Assert.True(Play.Logged("view くまがく間違い_iOS | StartUp"));
+	}
 }
 
 public class LivesTests
