@@ -66,20 +66,22 @@ namespace UnityEngine
 			foreach (Transform c in go.transform.children) { MakeLive(c.gameObject); }
 		}
 
-		internal static void Wake(GameObject go)
+		/// <summary>Awake and OnEnable for behaviours that never woke; on an activation, OnEnable for the others.</summary>
+		internal static void Wake(GameObject go, bool activation = false)
 		{
 			if (!go || !go.activeInHierarchy) { return; }
 			foreach (Component c in go.components.ToArray())
 			{
-				if (c is MonoBehaviour mb && !mb.awoken && go.activeInHierarchy)
+				if (c is MonoBehaviour mb && go.activeInHierarchy)
 				{
+					if (mb.awoken) { if (activation) { Call(mb, "OnEnable", null, false, out _); } continue; }
 					mb.awoken = true;
 					Call(mb, "Awake", null, false, out _);
 					Call(mb, "OnEnable", null, false, out _);
 					toStart.Add(mb);
 				}
 			}
-			foreach (Transform c in go.transform.children.ToArray()) { Wake(c.gameObject); }
+			foreach (Transform c in go.transform.children.ToArray()) { Wake(c.gameObject, activation); }
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours(GameObject go)

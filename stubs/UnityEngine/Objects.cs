@@ -42,7 +42,7 @@ namespace UnityEngine
 		{
 			bool was = activeInHierarchy;
 			self = value;
-			if (live && !was && activeInHierarchy) { Engine.Wake(this); }
+			if (live && !was && activeInHierarchy) { Engine.Wake(this, true); }
 		}
 
 		internal T AddInternal<T>() where T : Component, new()
