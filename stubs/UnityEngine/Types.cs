@@ -20,9 +20,6 @@ namespace UnityEngine
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 		public Vector2 normalized => magnitude > 1e-5f ? new Vector2(x / magnitude, y / magnitude) : new Vector2(0, 0);
 		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 		public override string ToString() => $"({x:F2}, {y:F2})";
@@ -34,7 +31,6 @@ namespace UnityEngine
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public Vector3(float x, float y) : this(x, y, 0) { }
 		public static Vector3 zero => new Vector3(0, 0, 0);
-		public static Vector3 one => new Vector3(1, 1, 1);
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -61,13 +57,11 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Engine.Print(message?.ToString());
-		public static void LogError(object message) => Engine.LogError(message?.ToString());
 	}
 
 	public static class Time
 	{
 		public static float deltaTime => Engine.deltaTime;
-		public static float time => (float)Engine.time;
 	}
 
 	public static class Screen
@@ -213,7 +207,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5.68f;
-		public bool orthographic = true;
 
 		public static Camera main => Engine.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 
