@@ -401,9 +401,9 @@ public class CmnMng : MonoBehaviour {
 	void InitVideoAdFailure(string error) {
 		errorMsg = error;
 		Debug.Log("Fail InitVideoAdCallback On Unity. msg => " + error);
-		// A failed init retries at once with no delay or limit, so a lasting failure keeps
-		// re-initializing.
-		AppPromoVideoAd();
+		// A failed init tries again after 5 seconds, so a lasting failure doesn't re-initialize
+		// every frame.
+		Invoke("AppPromoVideoAd", 5.0f);
 	}
 
 	void PrepareAdCtr() {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -53,9 +54,9 @@ public class DataMng : MonoBehaviour {
         //ライフ周期回復用
         if (!PlayerPrefs.HasKey("recLastPlay"))
         {
-			// The local DateTime.ToString format is later read back with DateTime.Parse, so both
-			// depend on the device culture.
-			PlayerPrefs.SetString("recLastPlay" , DateTime.Now.ToString());
+			// Written and read back in the invariant culture, so a change of the device's region
+			// keeps it readable.
+			PlayerPrefs.SetString("recLastPlay" , DateTime.Now.ToString(CultureInfo.InvariantCulture));
         }
 		//ブロック解放数
 		if(!PlayerPrefs.HasKey("recBlockOpen")) {
@@ -77,13 +78,14 @@ public class DataMng : MonoBehaviour {
 	//ライフ周期回復算出
 	void LifeData() {
 
-		TimeSpan diff = DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("recLastPlay"));
+		TimeSpan diff = DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("recLastPlay"), CultureInfo.InvariantCulture);
 		// Whole recovery periods since the last stored time. Example: 75 minutes at 30 per life
 		// gives 2 lives, and recLastPlay moves ahead 60 minutes so 15 minutes of progress carry
 		// over.
-		int recov  = (int)(diff.TotalMinutes/RecoveryTime);
+		// A clock set back before the stored time recovers nothing rather than taking lives away.
+		int recov  = Math.Max(0, (int)(diff.TotalMinutes/RecoveryTime));
         int sum = PlayerPrefs.GetInt("recLifeCnt") + recov;
-		DateTime dt = DateTime.Parse(PlayerPrefs.GetString("recLastPlay")).AddMinutes(recov*RecoveryTime);
+		DateTime dt = DateTime.Parse(PlayerPrefs.GetString("recLastPlay"), CultureInfo.InvariantCulture).AddMinutes(recov*RecoveryTime);
 
 		//〜分後経過によるライフ表示落ち込み防止
 		if (sum >= 5)
@@ -91,12 +93,12 @@ public class DataMng : MonoBehaviour {
             // Lives are capped at 5; the clock restarts at now, so time past the cap is not
             // banked.
             PlayerPrefs.SetInt("recLifeCnt", 5);
-			PlayerPrefs.SetString("recLastPlay" , DateTime.Now.ToString());
+			PlayerPrefs.SetString("recLastPlay" , DateTime.Now.ToString(CultureInfo.InvariantCulture));
 		}
 		else
 		{
             PlayerPrefs.SetInt("recLifeCnt", sum);
-			PlayerPrefs.SetString("recLastPlay" , dt.ToString());
+			PlayerPrefs.SetString("recLastPlay" , dt.ToString(CultureInfo.InvariantCulture));
 		}
 
 		LifeCntData = PlayerPrefs.GetInt("recLifeCnt");

@@ -37,6 +37,7 @@ public class InCorrectCtr : MonoBehaviour
         yield return new WaitForSeconds(0.3f);
         Vector3 position = MinusObj.transform.position;
         position.y += 0.08f;
+        MinusObj.transform.position = position;
         // Total marker life is about 0.2 + 0.1 + 0.3 + 0.3 = 0.9 seconds before the object is
         // destroyed.
         base.StartCoroutine("ObjDestroy");

@@ -58,9 +58,12 @@ public class LifeModalVideoPlay : MonoBehaviour
 
 	IEnumerator VideoPlayCtr () {
 
+		// A press before buttonTexture has finished downloading, or after the download failed, does
+		// nothing.
+		if (buttonTexture == null) { yield break; }
+
 		LifeModalMng.LifeClcFlag = true;
 
-		// buttonTexture must have finished downloading before the button is pressed.
 		buttonTexture.hideFlags = HideFlags.HideAndDontSave;
 		Screen.orientation = ScreenOrientation.AutoRotation;
 
@@ -111,6 +114,7 @@ public class LifeModalVideoPlay : MonoBehaviour
 
 		Debug.Log ("Fail VideoAdPlayFailure On Unity. msg => " + error);
 		MapBGM.volume = 1.0f;
+		Screen.orientation = ScreenOrientation.Portrait;
 		// Clicks are enabled again only on failure; on success the modal closes itself.
 		LifeModalMng.LifeClcFlag = false;
 	}

@@ -240,7 +240,7 @@ public class MapMng : MonoBehaviour
 		while (true) {
 			// Time left is recLastPlay plus RecoveryTime minutes minus now. recLastPlay must hold
 			// a parseable date.
-			System.TimeSpan tp = System.DateTime.Parse (PlayerPrefs.GetString ("recLastPlay")).AddMinutes(DataMng.RecoveryTime) - System.DateTime.Now;
+			System.TimeSpan tp = System.DateTime.Parse (PlayerPrefs.GetString ("recLastPlay"), System.Globalization.CultureInfo.InvariantCulture).AddMinutes(DataMng.RecoveryTime) - System.DateTime.Now;
 
 			// The loop ends once under a second is left, also when the deadline passed before the
 			// map opened, so the time left drawn is never negative.

@@ -182,7 +182,9 @@ public class RsltMng : MonoBehaviour
 
     void OnDestroy()
     {
-        // Depends on mapScene being set; it is assigned only in MoveMapScene.
+        // mapScene is set only in MoveMapScene; destroyed otherwise (the app quitting on the result),
+        // there is no map to tell.
+        if (mapScene == null) { return; }
         if (LvUpFlag) { mapScene.SendMessage("StageMoveCtr", GameMng.GmStgNo); }
         mapScene.SendMessage("InstCtr");
         if (PlayerPrefs.GetInt("setVolume") == 1) { MapBGM.Play(); }

@@ -124,7 +124,7 @@ public class SlctModalMng : MonoBehaviour
         {
             // The time is saved only when spending from 5 lives, so it marks when lives first
             // dropped below full.
-            if (DataMng.LifeCntData == 5) { PlayerPrefs.SetString("recLastPlay", System.DateTime.Now.ToString()); }
+            if (DataMng.LifeCntData == 5) { PlayerPrefs.SetString("recLastPlay", System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
             DataMng.LifeCntData--;
             PlayerPrefs.SetInt("recLifeCnt", DataMng.LifeCntData);
 

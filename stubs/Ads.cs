@@ -1,6 +1,7 @@
 // Stand-ins for the ad, analytics and sharing plugins: the ADG ad SDK (banner, rectangle, interstitial),
 // the APUnityPlugin video ads and offer wall, Aid, CGoogleAnalytics and SocialConnector. None talks to a
-// service: each logs what it was asked to do, and the video ad answers success at once.
+// service: each logs what it was asked to do, and the video ad answers success at once (its init fails
+// on a later frame while a test has set InitError, as on a device without network).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,10 +66,24 @@ public static class APUnityPlugin
 	public delegate void AndroidPrepareAdSuccessDelegate();
 	public delegate void AndroidPrepareAdErrorDelegate(string error);
 
+	/// <summary>Test-only: the error every init answers with until the test clears it.</summary>
+	public static string InitError;
+
 	public static void InitVideoAdd(APUnityPluginSetting setting, AndroidInitVideoAdDelegate success, AndroidInitVideoAdErrorDelegate failure)
 	{
+		if (InitError != null)
+		{
+			GameObject.Find(setting.Get(APUnityPluginSetting.callbackInitVideoAdObject)).GetComponent<MonoBehaviour>().StartCoroutine(Fail(failure));
+			return;
+		}
 		Debug.Log("APUnityPlugin: video ads initialised for " + setting.Get(APUnityPluginSetting.callbackInitVideoAdObject));
 		success();
+	}
+
+	static IEnumerator Fail(AndroidInitVideoAdErrorDelegate failure)
+	{
+		yield return null;
+		failure(InitError);
 	}
 
 	public static void PrepareAdDelegate(APUnityPluginSetting setting, AndroidPrepareAdSuccessDelegate success, AndroidPrepareAdErrorDelegate failure)

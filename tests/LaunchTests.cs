@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -47,11 +48,33 @@ public class LivesTests
 	{
 		Play.Launch(prefs: new[] { Saved.Lives(2), Saved.LastPlay(75) });
 		Assert.Equal(4, DataMng.LifeCntData);
-		Assert.InRange((DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("recLastPlay"))).TotalMinutes, 14, 16);
+		Assert.InRange((DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("recLastPlay"), CultureInfo.InvariantCulture)).TotalMinutes, 14, 16);
 
 		Play.Launch(prefs: new[] { Saved.Lives(4), Saved.LastPlay(120) });
 		Assert.Equal(5, PlayerPrefs.GetInt("recLifeCnt"));
-		Assert.InRange((DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("recLastPlay"))).TotalMinutes, 0, 1);
+		Assert.InRange((DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("recLastPlay"), CultureInfo.InvariantCulture)).TotalMinutes, 0, 1);
+
+		// The clock was set back before the stored time: no lives are taken away.
+		Play.Launch(prefs: new[] { Saved.Lives(3), Saved.LastPlay(-61) });
+		Assert.Equal(3, DataMng.LifeCntData);
+	}
+
+	[Fact]
+	public void J2_TheSavedTimeStaysReadableAfterTheRegionChanges()
+	{
+		CultureInfo before = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+			Play.Launch();
+			Engine.Quit();
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			Play.Launch(dir: Play.Dir);
+			Play.ToMap();
+			Play.NoErrors();
+			Assert.Equal(5, DataMng.LifeCntData);
+		}
+		finally { CultureInfo.CurrentCulture = before; }
 	}
 }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -73,14 +74,14 @@ public class MapTests
 	{
 		Play.Launch(prefs: new[] { Saved.Lives(3), Saved.LastPlay(10) });
 		// The deadline goes by while the player is still on the start menu.
-		PlayerPrefs.SetString("recLastPlay", DateTime.Now.AddMinutes(-31).ToString());
+		PlayerPrefs.SetString("recLastPlay", DateTime.Now.AddMinutes(-31).ToString(CultureInfo.InvariantCulture));
 		Play.ToMap("wait 1.5");
 		Play.NoErrors();
 		Assert.Equal("4", Play.Counter(Map, "LifeDig"));
 		Assert.Equal("28", Play.Counter(Map, "MinDig"));
 
 		Play.Do("tap LifeBtn", "wait 1");
-		PlayerPrefs.SetString("recLastPlay", DateTime.Now.AddMinutes(-31).ToString());
+		PlayerPrefs.SetString("recLastPlay", DateTime.Now.AddMinutes(-31).ToString(CultureInfo.InvariantCulture));
 		Play.Do("wait 2.5");
 		Assert.Equal("5", Play.Counter(Map, "LifeDig"));
 		Assert.Equal("time_max", Play.Sprite("TimeColon"));
@@ -103,7 +104,7 @@ public class MapTests
 
 		Play.Do("tap StageBtn1", "wait 1.5", "tap StartBtn", "wait 0.65");
 		Assert.Equal(4, PlayerPrefs.GetInt("recLifeCnt"));
-		Assert.InRange((DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("recLastPlay"))).TotalMinutes, 0, 1);
+		Assert.InRange((DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("recLastPlay"), CultureInfo.InvariantCulture)).TotalMinutes, 0, 1);
 		Assert.Equal("4", Play.Counter(Map, "LifeDig"));
 		Play.Do("wait 1");
 		Assert.NotNull(GameObject.Find("GameScene(Clone)"));
@@ -148,7 +149,7 @@ public class MapTests
 
 		// Lives reach the maximum later: the map no longer looks for the modal that was closed.
 		Play.Do("tap LifeBtn", "wait 1", "tap LifeBoard/CookieBtn", "wait 1");
-		PlayerPrefs.SetString("recLastPlay", DateTime.Now.AddMinutes(-31).ToString());
+		PlayerPrefs.SetString("recLastPlay", DateTime.Now.AddMinutes(-31).ToString(CultureInfo.InvariantCulture));
 		Play.Do("wait 2.5");
 		Assert.Equal("time_max", Play.Sprite("TimeColon"));
 		Play.NoErrors();

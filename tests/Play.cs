@@ -96,5 +96,5 @@ static class Saved
 	/// <summary>A store balance of n cookies, the starter cookies given long ago.</summary>
 	public static (string, object)[] Cookies(int n) => new (string, object)[] { ("soomla.balance.currency_cookie", n), ("boolInitialCookies", 1) };
 	public static (string, object) Lives(int n) => ("recLifeCnt", n);
-	public static (string, object) LastPlay(double minutesAgo) => ("recLastPlay", System.DateTime.Now.AddMinutes(-minutesAgo).ToString());
+	public static (string, object) LastPlay(double minutesAgo) => ("recLastPlay", System.DateTime.Now.AddMinutes(-minutesAgo).ToString(System.Globalization.CultureInfo.InvariantCulture));
 }

@@ -51,6 +51,22 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void J19_AFailedVideoAdInitTriesAgainAfterAWhile()
+	{
+		APUnityPlugin.InitError = "no network";
+		try
+		{
+			Play.Launch();
+			Play.Do("wait 3");
+			Assert.Equal(1, Engine.Logged.Count(l => l.Contains("Fail InitVideoAdCallback")));
+			APUnityPlugin.InitError = null;
+			Play.Do("wait 2.5");
+			Assert.True(CmnMng.VideoAdSuccess);
+		}
+		finally { APUnityPlugin.InitError = null; }
+	}
+
+	[Fact]
 	public void J20_TheCookieShopShowsPricesForTheCountryAndBuysThroughTheStore()
 	{
 		Play.Launch();

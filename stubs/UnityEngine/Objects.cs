@@ -101,6 +101,15 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName, object value) => Engine.Call(this, methodName, value, true, out object r) && r is Coroutine c ? c : null;
 
+		/// <summary>Calls the method of that name after time seconds.</summary>
+		public void Invoke(string methodName, float time) => StartCoroutine(Later(methodName, time));
+
+		IEnumerator Later(string methodName, float time)
+		{
+			yield return new WaitForSeconds(time);
+			Engine.Call(this, methodName, null, false, out _);
+		}
+
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine c in Engine.routines) { if (c.owner == this && c.name == methodName) { c.done = true; } }
