@@ -40,7 +40,7 @@ public class InCorrectCtr : MonoBehaviour
         MinusObj.transform.position = position;
         // Total marker life is about 0.2 + 0.1 + 0.3 + 0.3 = 0.9 seconds before the object is
         // destroyed.
-        base.StartCoroutine("ObjDestroy");
+        StartCoroutine("ObjDestroy");
     }
 
     IEnumerator ObjDestroy()

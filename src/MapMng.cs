@@ -46,7 +46,7 @@ public class MapMng : MonoBehaviour
 	void DispNumber(int score, int digit, SpriteRenderer[] renderers, SpriteRenderer[] comma, Sprite[] sprites) {
 		int kurai = 1;
 		for (int i = 0; i < digit; i++) {
-			int num = (int)(score / kurai % 10);
+			int num = score / kurai % 10;
 			renderers[i].sprite = sprites[num];
 			
 			if (i > 0 && i >= score.ToString().Length - 1 && num == 0) {
@@ -63,7 +63,7 @@ public class MapMng : MonoBehaviour
 	void DispTimeNumber(int score, int digit, SpriteRenderer[] renderers, SpriteRenderer[] comma, Sprite[] sprites) {
 		int kurai = 1;
 		for (int i = 0; i < digit; i++) {
-			int num = (int)(score / kurai % 10);
+			int num = score / kurai % 10;
 			renderers[i].sprite = sprites[num];
 			
 			if (i > 0 && i >= score.ToString().Length - 1 && num == 0) {
@@ -123,9 +123,8 @@ public class MapMng : MonoBehaviour
 
 	void VolumeCtr () {
 
-		int volrecCnt = PlayerPrefs.GetInt ("setVolume");
 		// setVolume indexes VolumeImg, so it must be 0 or 1.
-		VolomeBtn.sprite = VolumeImg[volrecCnt];
+		VolomeBtn.sprite = VolumeImg[PlayerPrefs.GetInt ("setVolume")];
 	}
 
 	void BlockObjCtr () {
