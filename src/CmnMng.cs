@@ -140,12 +140,12 @@ public class CmnMng : MonoBehaviour {
 	//================================================================================================
 	void WebViewBarPosi() {
 
-		Vector3 plyposi = WebViewBar.transform.position;
+		Vector3 barPosition = WebViewBar.transform.position;
 
 		// Places the bar 0.4 units below the top edge, in the same units as DispH.
-		plyposi.y = DispH - 0.4f;
+		barPosition.y = DispH - 0.4f;
 		
-		WebViewBar.transform.position = plyposi;
+		WebViewBar.transform.position = barPosition;
 	}
 
 	//================================================================================================

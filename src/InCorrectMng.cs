@@ -5,22 +5,22 @@ public class InCorrectMng : MonoBehaviour
     public GameObject GameScene;
     public GameObject InCorrect;
     private Vector3 screenPoint;
-    private Vector3 newVector;
+    private Vector3 tapPoint;
 
     void OnMouseDown()
     {
         // The screen depth of this object is kept so the tap converts back to a world point on the
         // same plane.
         screenPoint = Camera.main.WorldToScreenPoint(this.gameObject.transform.position);
-        newVector = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z));
+        tapPoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z));
     }
 
     void OnMouseUp()
     {
         GameObject obj = (GameObject)Instantiate(InCorrect);
         Vector3 newPosition = obj.transform.position;
-        newPosition.x = newVector.x;
-        newPosition.y = newVector.y;
+        newPosition.x = tapPoint.x;
+        newPosition.y = tapPoint.y;
         obj.transform.position = newPosition;
 
         obj.transform.parent = GameScene.transform;

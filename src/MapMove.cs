@@ -62,9 +62,9 @@ public class MapMove : MonoBehaviour
     void MouseDown()
     {
         //マウス位置をワールド座標に変換
-        Vector3 distance = Camera.main.WorldToScreenPoint(Map.transform.position);
+        Vector3 mapScreenPoint = Camera.main.WorldToScreenPoint(Map.transform.position);
         // Uses the map's screen depth as z so the converted point lies on the map's plane.
-        Vector3 mousePoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, distance.z));
+        Vector3 mousePoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, mapScreenPoint.z));
         Vector2 tapPoint = new Vector2(mousePoint.x, mousePoint.y);
 
 		//タッチした場所のコライダーを取得
@@ -89,8 +89,8 @@ public class MapMove : MonoBehaviour
         if (!isClicked) { return; }
         
         // カメラのビューポート座標をワールド座標に変換
-        Vector3 distance = Camera.main.WorldToScreenPoint(Map.transform.position);
-        Vector3 mousePoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, distance.z));
+        Vector3 mapScreenPoint = Camera.main.WorldToScreenPoint(Map.transform.position);
+        Vector3 mousePoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, mapScreenPoint.z));
         // y is forced to 0, so only the x difference from the previous frame moves the map; the y
         // term adds nothing.
         Vector2 worldPoint = new Vector2(mousePoint.x, 0);

@@ -40,13 +40,13 @@ public class RsltMenu : MonoBehaviour
                 }
                 else if (Application.platform == RuntimePlatform.Android)
                 {
-                    APUnityPluginSetting cl = new APUnityPluginSetting();
-                    cl.setParam(APUnityPluginSetting.iOSAppkey, "YOUR_IOS_APP_KEY");
-                    cl.setParam(APUnityPluginSetting.onStatusArea, true);
-                    cl.setParam(APUnityPluginSetting.orientation, "UIInterfaceOrientationPortrait");
-                    cl.setParam(APUnityPluginSetting.isClose, true);
-                    cl.setParam(APUnityPluginSetting.AndroidAppKey, "YOUR_ANDROID_APP_KEY");
-                    APUnityPlugin.show(cl);
+                    APUnityPluginSetting parameters = new APUnityPluginSetting();
+                    parameters.setParam(APUnityPluginSetting.iOSAppkey, "YOUR_IOS_APP_KEY");
+                    parameters.setParam(APUnityPluginSetting.onStatusArea, true);
+                    parameters.setParam(APUnityPluginSetting.orientation, "UIInterfaceOrientationPortrait");
+                    parameters.setParam(APUnityPluginSetting.isClose, true);
+                    parameters.setParam(APUnityPluginSetting.AndroidAppKey, "YOUR_ANDROID_APP_KEY");
+                    APUnityPlugin.show(parameters);
                 }
                 else
                 {
