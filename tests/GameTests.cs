@@ -15,7 +15,7 @@ public class GameTests
 	static bool CircleShows(int spot) => GameObject.Find("Spot" + spot).renderer.enabled;
 
 	[Fact]
-	public void J13_WrongTapsAndFoundSpotsScoreUntilTheResult()
+	public void WrongTapsAndFoundSpotsScoreUntilTheResult()
 	{
 		Play.Launch(prefs: new[] { ("recStarDB1", (object)"13579"), ("recStarCnt1", 5) });
 		ToGame();
@@ -45,7 +45,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J14_TheHintItemTakesThirtyCookiesAndShowsASpot()
+	public void TheHintItemTakesThirtyCookiesAndShowsASpot()
 	{
 		Play.Launch();
 		ToGame();
@@ -65,7 +65,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J14_WithFewerThanThirtyCookiesUseCannotBeTapped()
+	public void WithFewerThanThirtyCookiesUseCannotBeTapped()
 	{
 		Play.Launch(prefs: Saved.Cookies(29));
 		ToGame();
@@ -75,7 +75,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J15_ResultSavesScoreAndStarsAndUnlocksOnlyAfterTheHighestStage()
+	public void ResultSavesScoreAndStarsAndUnlocksOnlyAfterTheHighestStage()
 	{
 		Play.Launch(prefs: new[] { ("recPlayLv", (object)2), ("recBestScore1", 600), ("recStars", 5), ("recStarDB1", "13579"), ("recStarCnt1", 5) });
 		ToGame(1);
@@ -113,7 +113,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J16_NextWalksTheHeroToTheNewStageWithAnInterstitialEveryThirdReturn()
+	public void NextWalksTheHeroToTheNewStageWithAnInterstitialEveryThirdReturn()
 	{
 		Play.Launch();
 		ToGame(1);
@@ -135,7 +135,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J16_NoRectangleOrInterstitialOnceAdsAreBoughtOff()
+	public void NoRectangleOrInterstitialOnceAdsAreBoughtOff()
 	{
 		Play.Launch(prefs: ("setAdDispCnt", 2));
 		ToGame(1);
@@ -145,7 +145,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J17_ShareSendsTheScoreWithTheScreenshotOnlyOnPhones()
+	public void ShareSendsTheScoreWithTheScreenshotOnlyOnPhones()
 	{
 		const string message = "Share: ステージ1を550点でクリア！ /  / ■くまのがっこう";
 		Play.Launch();
@@ -164,7 +164,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J6_OfferWallButtonsOpenTheWallModalOrThePluginsWall()
+	public void OfferWallButtonsOpenTheWallModalOrThePluginsWall()
 	{
 		foreach (string platform in new[] { "WindowsPlayer", "Android" })
 		{

@@ -6,7 +6,7 @@ using Xunit;
 public class LaunchTests
 {
 	[Fact]
-	public void J1_FirstLaunchSeedsTheSaveDataAndShowsTheMenu()
+	public void FirstLaunchSeedsTheSaveDataAndShowsTheMenu()
 	{
 		Play.Launch();
 		Assert.Equal(1, PlayerPrefs.GetInt("recPlayLv"));
@@ -31,7 +31,7 @@ public class LaunchTests
 	}
 
 	[Fact]
-	public void J1_OnIPhoneTheWallButtonIsHidden()
+	public void OnIPhoneTheWallButtonIsHidden()
 	{
 		Play.Launch("IPhonePlayer");
 		Play.Do("wait 2.6");
@@ -44,7 +44,7 @@ public class LaunchTests
 public class LivesTests
 {
 	[Fact]
-	public void J2_LivesRecoverOnLaunchForWholePeriodsOnly()
+	public void LivesRecoverOnLaunchForWholePeriodsOnly()
 	{
 		Play.Launch(prefs: new[] { Saved.Lives(2), Saved.LastPlay(75) });
 		Assert.Equal(4, DataMng.LifeCntData);
@@ -60,7 +60,7 @@ public class LivesTests
 	}
 
 	[Fact]
-	public void J2_TheSavedTimeStaysReadableAfterTheRegionChanges()
+	public void TheSavedTimeStaysReadableAfterTheRegionChanges()
 	{
 		CultureInfo before = CultureInfo.CurrentCulture;
 		try
@@ -81,7 +81,7 @@ public class LivesTests
 public class CountryTests
 {
 	[Fact]
-	public void J3_TheCountryComesFromTheGeoipService()
+	public void TheCountryComesFromTheGeoipService()
 	{
 		Play.Launch();
 		Play.Until(() => DataMng.Area != null);
@@ -91,7 +91,7 @@ public class CountryTests
 	}
 
 	[Fact]
-	public void J3_WithTheServiceDownTheLookupKeepsAskingAndTheGameGoesOn()
+	public void WithTheServiceDownTheLookupKeepsAskingAndTheGameGoesOn()
 	{
 		Play.StopGeoip();
 		try

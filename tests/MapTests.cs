@@ -9,7 +9,7 @@ public class MapTests
 	const string Map = "MapScene(Clone)";
 
 	[Fact]
-	public void J5_PlayOpensTheMapAndIgnoresPressesWhileItLoads()
+	public void PlayOpensTheMapAndIgnoresPressesWhileItLoads()
 	{
 		Play.Launch();
 		Play.Do("wait 3", "tap TelleVio");
@@ -23,7 +23,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J7_MapShowsTheHeroStagesBlocksAndCounters()
+	public void MapShowsTheHeroStagesBlocksAndCounters()
 	{
 		Play.Launch(prefs: Saved.Cookies(42).Concat(new[] { ("recPlayLv", (object)12), ("recBlockOpen", 2), ("recStars", 37), Saved.Lives(3), Saved.LastPlay(10) }).ToArray());
 		Play.ToMap();
@@ -45,7 +45,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J8_DragScrollsTheMapWithinItsBoundsAndOpensNoStage()
+	public void DragScrollsTheMapWithinItsBoundsAndOpensNoStage()
 	{
 		Play.Launch(prefs: ("recPlayLv", 3));
 		Play.ToMap("drag -2", "drag -1 StageBtn3", "wait 1");
@@ -58,7 +58,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J9_VolumeTogglesTheMusicAndTheIcon()
+	public void VolumeTogglesTheMusicAndTheIcon()
 	{
 		Play.Launch();
 		Play.ToMap("tap Volume");
@@ -70,7 +70,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J10_LifeTimerAddsALifeAlsoWhenTheDeadlinePassedBeforeTheMapOpened()
+	public void LifeTimerAddsALifeAlsoWhenTheDeadlinePassedBeforeTheMapOpened()
 	{
 		Play.Launch(prefs: new[] { Saved.Lives(3), Saved.LastPlay(10) });
 		// The deadline goes by while the player is still on the start menu.
@@ -91,7 +91,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J11_StageSelectShowsTheStageAndStartSpendsALife()
+	public void StageSelectShowsTheStageAndStartSpendsALife()
 	{
 		Play.Launch(prefs: new[] { ("recBestScore1", (object)85), ("recStarCnt1", 2) });
 		Play.ToMap("tap StageBtn1", "wait 1.5");
@@ -113,7 +113,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J11_WithNoLivesStartCannotBeTapped()
+	public void WithNoLivesStartCannotBeTapped()
 	{
 		Play.Launch(prefs: new[] { Saved.Lives(0), Saved.LastPlay(1) });
 		Play.ToMap("tap StageBtn1", "wait 1.5");
@@ -122,7 +122,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J12_LoadingScreenWalksThenStartsTheGameMusic()
+	public void LoadingScreenWalksThenStartsTheGameMusic()
 	{
 		Play.Launch();
 		Play.ToMap("tap StageBtn1", "wait 1.5", "tap StartBtn", "wait 1.8");
@@ -134,7 +134,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J18_ALifeForThirtyCookies()
+	public void ALifeForThirtyCookies()
 	{
 		Play.Launch(prefs: new[] { Saved.Lives(3), Saved.LastPlay(10) });
 		Play.ToMap("tap LifeBtn", "wait 1", "tap LifeBoard/CookieBtn", "wait 1");
@@ -156,7 +156,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J18_WithFewerThanThirtyCookiesTheCookieButtonCannotBeTapped()
+	public void WithFewerThanThirtyCookiesTheCookieButtonCannotBeTapped()
 	{
 		Play.Launch(prefs: Saved.Cookies(20).Append(Saved.Lives(3)).Append(Saved.LastPlay(10)).ToArray());
 		Play.ToMap("tap LifeBtn", "wait 1");

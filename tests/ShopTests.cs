@@ -13,7 +13,7 @@ public class ShopTests
 	static int Cookies => StoreInventory.GetItemBalance(StoreAssets.COOKIE_CURRENCY_ITEM_ID);
 
 	[Fact]
-	public void J4_TheStoreGivesTheStarterCookiesOnce()
+	public void TheStoreGivesTheStarterCookiesOnce()
 	{
 		Play.Launch();
 		Play.Do("wait 0.4");
@@ -28,7 +28,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J19_AVideoGrantsALifeWhenItsEndCardCloses()
+	public void AVideoGrantsALifeWhenItsEndCardCloses()
 	{
 		foreach (string platform in new[] { "LinuxPlayer", "Android" })
 		{
@@ -51,7 +51,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J19_AFailedVideoAdInitTriesAgainAfterAWhile()
+	public void AFailedVideoAdInitTriesAgainAfterAWhile()
 	{
 		APUnityPlugin.InitError = "no network";
 		try
@@ -67,7 +67,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J20_TheCookieShopShowsPricesForTheCountryAndBuysThroughTheStore()
+	public void TheCookieShopShowsPricesForTheCountryAndBuysThroughTheStore()
 	{
 		Play.Launch();
 		Play.Until(() => DataMng.Area != null);
@@ -93,7 +93,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J20_PaidPacksAddCookiesAndTheLargerOnesTurnTheBannerOff()
+	public void PaidPacksAddCookiesAndTheLargerOnesTurnTheBannerOff()
 	{
 		Play.Launch();
 		Play.ToMap("tap CookieBtn", "wait 1");
@@ -110,7 +110,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J21_TapjoyConnectsAfterLaunchAndEarnedCurrencyBecomesCookies()
+	public void TapjoyConnectsAfterLaunchAndEarnedCurrencyBecomesCookies()
 	{
 		Play.Launch();
 		Play.Do("wait 1.9");
@@ -126,7 +126,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J22_ABlockOpensForCookiesOrForStars()
+	public void ABlockOpensForCookiesOrForStars()
 	{
 		Play.Launch(prefs: Saved.Cookies(150).Append(("recStars", 75)).ToArray());
 		Play.ToMap("tap Block1", "wait 1");
@@ -152,7 +152,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void J23_QuitDeletesTheScreenshotFinishesTheAdsAndSaves()
+	public void QuitDeletesTheScreenshotFinishesTheAdsAndSaves()
 	{
 		Play.Launch("IPhonePlayer");
 		Play.ToMap("tap Volume");
